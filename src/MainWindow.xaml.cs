@@ -294,6 +294,7 @@ namespace MinecraftLauncher
                 string newName = mcModsFolder.FullName + ".old-mcl";
                 if (Directory.Exists(newName)) Directory.Delete(newName, true);
                 Directory.Move(mcModsFolder.FullName, newName);
+                mcModsFolder.Refresh();
             }
 
             FullCopyDir(ourModsFolder, mcModsFolder);
