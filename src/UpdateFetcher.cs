@@ -94,7 +94,7 @@ namespace MinecraftLauncher
 
         static Fetcher GetFetcherInstance()
         {
-            if (_fetcher == null) _fetcher = new Fetcher("http://updates.example/mcl/update.txt",3,"MinecraftLoader",SuccessfulUpdate);
+            if (_fetcher == null) _fetcher = new Fetcher("https://updates.example/mcl/update.txt",3,"MinecraftLoader",SuccessfulUpdate);
             return _fetcher;
         }
 
