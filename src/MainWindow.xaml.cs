@@ -253,7 +253,10 @@ namespace MinecraftLauncher
                 });
             }
 
-            Process.Start(this.MinecraftPath);
+            // After the warnings above, the jar and mods are still swapped, but a missing Minecraft.exe
+            // is not started.
+            if (File.Exists(this.MinecraftPath))
+                Process.Start(this.MinecraftPath);
             this.Close();
         }
 
