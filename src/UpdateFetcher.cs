@@ -64,7 +64,7 @@ namespace MinecraftLauncher
             {
                 // Expected layout: spl[0] is the prefix, spl[1] is the version, spl[2] is the
                 // download address, and entries from fmtMinLines onward are the change notes.
-                string[] spl = p.Split(new[] { '\r', '\n' });
+                string[] spl = p.Split(new[] { "\r\n", "\r", "\n" }, StringSplitOptions.None);
                 if (spl.Length < this.fmtMinLines || spl[0] != this.fmtPrefix)
                     throw new Exception("Invalid Format");
 
