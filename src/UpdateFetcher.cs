@@ -57,6 +57,7 @@ namespace MinecraftLauncher
                     }
                     catch { }
                 }
+                ((WebClient)sender).Dispose();
                 this.Working = false;
             }
 
