@@ -218,7 +218,7 @@ namespace MinecraftLauncher
                 // no "return" to give user flexibility in running
             }
 
-            if (this.MinecraftVersionToRun.Length < 1)
+            if (string.IsNullOrEmpty(this.MinecraftVersionToRun))
             {
                 MessageBox.Show("Please select a version to run.");
                 return;
