@@ -61,11 +61,11 @@ namespace MinecraftLauncher
                 this.Working = false;
             }
 
-            Update ParseUpdate(string p)
+            Update ParseUpdate(string document)
             {
                 // Expected layout: spl[0] is the prefix, spl[1] is the version, spl[2] is the
                 // download address, and entries from fmtMinLines onward are the change notes.
-                string[] spl = p.Split(new[] { "\r\n", "\r", "\n" }, StringSplitOptions.None);
+                string[] spl = document.Split(new[] { "\r\n", "\r", "\n" }, StringSplitOptions.None);
                 if (spl.Length < this.fmtMinLines || spl[0] != this.fmtPrefix)
                     throw new Exception("Invalid Format");
 
